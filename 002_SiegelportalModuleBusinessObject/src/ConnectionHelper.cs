@@ -12,9 +12,10 @@ using DevExpress.Persistent.BaseImpl;
 
 namespace Siegelportal.Module.BusinessObjects.Siegelportal
 {
+    using Siegelportal = global::Siegelportal;
     public static class ConnectionHelper
     {
-        public const string ConnectionString = "XpoProvider=MSSqlServer;data source=dbserver.example;user id=sa;password=<PASSWORD>;initial catalog=Siegelportal;Persist Security Info=true";
+        public static string ConnectionString => Environment.GetEnvironmentVariable("SIEGELPORTAL_CONNECTION") ?? "XpoProvider=MSSqlServer;data source=dbserver.example;user id=sa;password=<PASSWORD>;initial catalog=Siegelportal;Persist Security Info=true";
         public static void Connect(AutoCreateOption autoCreateOption, bool threadSafe = false)
         {
             if (threadSafe)
