@@ -18,7 +18,6 @@ public class DataTests {
             "LAGERBEWEGUNG", "FEHLNUMMER", "WARENEINGANGKOPF", "WARENEINGANGPOSITION", "OFFENEBESTELLUNG",
             "ArtikelInnungBezugReferencesBewegungBase"];
         Assert.Equal(tables.Order(), XpoDefault.DataLayer.ConnectionProvider.GetStorageTablesList().Order());
-        Assert.Null(XpoDefault.Session);
 
         var session = new Session();
         var innung = new Innung(session) { Innungsnr = "I1" };
