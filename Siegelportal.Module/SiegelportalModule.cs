@@ -27,8 +27,7 @@ namespace Siegelportal.Module
         public override IEnumerable<ModuleUpdater> GetModuleUpdaters(IObjectSpace objectSpace, Version versionFromDB)
         {
             AddAdminDefault(objectSpace);
-            ModuleUpdater updater = new Updater(objectSpace, versionFromDB); ;
-            return new ModuleUpdater[] { updater };
+            return new ModuleUpdater[] { new Updater(objectSpace, versionFromDB) };
         }
         public override void Setup(XafApplication application)
         {
