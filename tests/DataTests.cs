@@ -3,8 +3,8 @@ using DevExpress.Xpo;
 using DevExpress.Xpo.DB;
 using Siegelportal.Module.BusinessObjects.Siegelportal;
 
-// Jobs 3 to 7 and the rules the business objects declare, through ConnectionHelper and sessions on
-// XpoDefault.DataLayer.
+// Connecting, master data, seal stock, documents, deleting and the rules the business objects declare,
+// through ConnectionHelper and sessions on XpoDefault.DataLayer.
 public class DataTests {
     public DataTests() {
         Environment.SetEnvironmentVariable("SIEGELPORTAL_CONNECTION", "XpoProvider=InMemoryDataStore");

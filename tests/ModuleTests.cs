@@ -13,7 +13,7 @@ using Siegelportal.Module.Web;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Jobs 1 and 2, joined as the example joins them.
+// Start and database update, joined as the example joins them.
 public class ModuleTests {
     readonly XafApplication application = new();
 
