@@ -26,7 +26,6 @@ namespace Siegelportal.Module
         }
         public override IEnumerable<ModuleUpdater> GetModuleUpdaters(IObjectSpace objectSpace, Version versionFromDB)
         {
-            AddAdminDefault(objectSpace);
             return new ModuleUpdater[] { new Updater(objectSpace, versionFromDB) };
         }
         public override void Setup(XafApplication application)
@@ -39,7 +38,7 @@ namespace Siegelportal.Module
             base.CustomizeTypesInfo(typesInfo);
             CalculatedPersistentAliasHelper.CustomizeTypesInfo(typesInfo);
         }
-        public void AddAdminDefault(IObjectSpace objectspace)
+        public static void AddAdminDefault(IObjectSpace objectspace)
         {
             //Hinzufügen eines Users
             PermissionPolicyRole Admin = objectspace.FindObject<PermissionPolicyRole>(new DevExpress.Data.Filtering.BinaryOperator("Name", SecurityStrategy.AdministratorRoleName));
@@ -65,6 +64,7 @@ namespace Siegelportal.Module
             {
                 AdminUser = objectspace.CreateObject<PermissionPolicyUser>();
                 AdminUser.UserName = "Admin";
+                AdminUser.SetPassword(Environment.GetEnvironmentVariable("SIEGELPORTAL_ADMIN_PASSWORD") ?? throw new InvalidOperationException("Set SIEGELPORTAL_ADMIN_PASSWORD to the password of the administrator \"Admin\"."));
                 AdminUser.Roles.Add(Admin);
                 AdminUser.IsActive = true;
                 AdminUser.Save();

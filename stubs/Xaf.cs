@@ -2,6 +2,7 @@
 // require, sets them up and runs their updaters in an object space over an XPO stand-in Session, and
 // the security classes that the seal portal seeds, persistent through the XPO stand-in.
 using System.ComponentModel;
+using System.Security.Cryptography;
 using DevExpress.Data.Filtering;
 using DevExpress.ExpressApp.DC;
 using DevExpress.ExpressApp.Updating;
@@ -67,9 +68,9 @@ namespace DevExpress.ExpressApp.Xpo {
 }
 
 namespace DevExpress.ExpressApp.Updating {
-    public class ModuleUpdater {
+    public class ModuleUpdater(IObjectSpace objectSpace, Version currentDBVersion) {
         public static readonly ModuleUpdater[] EmptyModuleUpdaters = [];
-        public ModuleUpdater(IObjectSpace objectSpace, Version currentDBVersion) { }
+        protected IObjectSpace ObjectSpace { get; } = objectSpace;
         public virtual void UpdateDatabaseBeforeUpdateSchema() { }
         public virtual void UpdateDatabaseAfterUpdateSchema() { }
     }
@@ -132,9 +133,21 @@ namespace DevExpress.Persistent.BaseImpl.PermissionPolicy {
         public XPCollection<PermissionPolicyUser> Users => GetCollection<PermissionPolicyUser>(nameof(Users));
     }
     public class PermissionPolicyUser(Session session) : BaseObject(session) {
-        string userName;
+        string userName, storedPassword;
         bool isActive;
         public string UserName { get => userName; set => SetPropertyValue(nameof(UserName), ref userName, value); }
+        /// <summary>A random salt and the PBKDF2 hash of the password under it, both in Base64; null, a user without a password.</summary>
+        public string StoredPassword { get => storedPassword; set => SetPropertyValue(nameof(StoredPassword), ref storedPassword, value); }
+        public void SetPassword(string password) {
+            var salt = RandomNumberGenerator.GetBytes(16);
+            StoredPassword = Convert.ToBase64String(salt) + ":" + Convert.ToBase64String(Hash(password, salt));
+        }
+        public bool ComparePassword(string password) {
+            if (StoredPassword is not { } stored) return string.IsNullOrEmpty(password);
+            var parts = stored.Split(':');
+            return CryptographicOperations.FixedTimeEquals(Hash(password, Convert.FromBase64String(parts[0])), Convert.FromBase64String(parts[1]));
+        }
+        static byte[] Hash(string password, byte[] salt) => Rfc2898DeriveBytes.Pbkdf2(password, salt, 100_000, HashAlgorithmName.SHA256, 32);
         public bool IsActive { get => isActive; set => SetPropertyValue(nameof(IsActive), ref isActive, value); }
         [Association("PermissionPolicyUsers-PermissionPolicyRoles")]
         public XPCollection<PermissionPolicyRole> Roles => GetCollection<PermissionPolicyRole>(nameof(Roles));

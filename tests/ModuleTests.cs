@@ -19,6 +19,7 @@ public class ModuleTests {
 
     public ModuleTests() {
         Environment.SetEnvironmentVariable("SIEGELPORTAL_CONNECTION", "XpoProvider=InMemoryDataStore");
+        Environment.SetEnvironmentVariable("SIEGELPORTAL_ADMIN_PASSWORD", "Siegel-2026");
         ConnectionHelper.Connect(AutoCreateOption.DatabaseAndSchema, true);
         application.Modules.Add(new SiegelportalAspNetModule());
         application.Setup();
@@ -41,8 +42,19 @@ public class ModuleTests {
             (role.Name, role.PermissionPolicy, role.IsAdministrative, role.CanEditModel));
         var user = Assert.Single(objectSpace.GetObjects<PermissionPolicyUser>());
         Assert.Equal(("Admin", true), (user.UserName, user.IsActive));
+        Assert.True(user.ComparePassword("Siegel-2026"));
+        Assert.False(user.ComparePassword(""));
         Assert.Same(role, Assert.Single(user.Roles));
         Assert.Same(user, Assert.Single(role.Users));
         Assert.Single(objectSpace.GetObjects<Role>());
+    }
+
+    [Fact]
+    public void Collecting_the_updaters_seeds_nothing() {
+        var objectSpace = new XPObjectSpace(new Session());
+        Assert.IsType<Siegelportal.Module.DatabaseUpdate.Updater>(Assert.Single(new SiegelportalModule().GetModuleUpdaters(objectSpace, new Version(0, 0))));
+        objectSpace.CommitChanges();
+
+        Assert.Empty(new XPObjectSpace(new Session()).GetObjects<PermissionPolicyUser>());
     }
 }
